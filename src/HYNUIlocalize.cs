@@ -36,6 +36,7 @@ class HYNUIlocalize : MonoBehaviour
     void Start()
     {
         mStarted = true;
+        OnLocalize();
     }
 
     void OnLocalize() 

@@ -38,6 +38,10 @@ public class UIBase : MonoBehaviour {
 	}
 	
 	public void TryDoOnLoad(){
+		if (!m_HasOnLoad) {
+			m_HasOnLoad = true;
+			OnLoad();
+		}
 	}
 	public virtual void OnHide() {
 	}

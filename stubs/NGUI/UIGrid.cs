@@ -1,0 +1,115 @@
+// NGUI stand-in (small): UIGrid (one row or one column of fixed-size cells) and the game's
+// customised UIWrapContent (its active items in child order, itemSize apart), whose list is
+// NGUI's BetterList (a public buffer and size).
+using System;
+using UnityEngine;
+
+public class UIGrid : MonoBehaviour
+{
+    public enum Arrangement { Horizontal, Vertical }
+
+    public Arrangement arrangement = Arrangement.Horizontal;
+    public float cellWidth = 200f;
+    public float cellHeight = 200f;
+    public bool hideInactive = true;
+
+    private void Start()
+    {
+        Reposition();
+    }
+
+    // 子物体按顺序排开：横排 x = i * cellWidth，竖排 y = -i * cellHeight
+    public void Reposition()
+    {
+        int index = 0;
+        for (int i = 0; i < transform.childCount; i++)
+        {
+            Transform child = transform.GetChild(i);
+            if (hideInactive && !child.gameObject.activeSelf)
+                continue;
+            bool row = arrangement == Arrangement.Horizontal;
+            child.localPosition = row ? new Vector3(index * cellWidth, 0f, 0f) : new Vector3(0f, -index * cellHeight, 0f);
+            index++;
+        }
+    }
+}
+
+public class UIWrapContent : MonoBehaviour
+{
+    public int itemSize = 100;
+    public BetterList<Transform> mChildren = new BetterList<Transform>();
+
+    // 重新收集激活的子物体并排列
+    public void SortBasedOnScrollMovement()
+    {
+        mChildren.Clear();
+        for (int i = 0; i < transform.childCount; i++)
+        {
+            Transform child = transform.GetChild(i);
+            if (child.gameObject.activeSelf)
+                mChildren.Add(child);
+        }
+        Layout();
+    }
+
+    // 调用者已隐藏 go：从列表中去掉，其余的补上空位
+    public void Remove(GameObject go)
+    {
+        mChildren.Remove(go.transform);
+        Layout();
+    }
+
+    // 滚动视图竖着动就竖排（y = -i * itemSize），否则横排（x = i * itemSize）
+    private void Layout()
+    {
+        UIScrollView scroll = NGUITools.FindInParents<UIScrollView>(gameObject);
+        bool vertical = scroll != null && scroll.movement == UIScrollView.Movement.Vertical;
+        for (int i = 0; i < mChildren.size; i++)
+            mChildren[i].localPosition = vertical ? new Vector3(0f, -i * itemSize, 0f) : new Vector3(i * itemSize, 0f, 0f);
+    }
+}
+
+[Serializable]
+public class BetterList<T>
+{
+    public T[] buffer = new T[8];
+    public int size = 0;
+
+    public T this[int i]
+    {
+        get { return buffer[i]; }
+        set { buffer[i] = value; }
+    }
+
+    public void Add(T item)
+    {
+        if (size == buffer.Length)
+            Array.Resize(ref buffer, size * 2 + 8);
+        buffer[size++] = item;
+    }
+
+    public void Remove(T item)
+    {
+        RemoveAt(Array.IndexOf(buffer, item, 0, size));
+    }
+
+    public void RemoveAt(int index)
+    {
+        if (index < 0 || index >= size)
+            return;
+        size--;
+        Array.Copy(buffer, index + 1, buffer, index, size - index);
+        buffer[size] = default(T);
+    }
+
+    public void Clear()
+    {
+        Array.Clear(buffer, 0, size);
+        size = 0;
+    }
+
+    public bool Contains(T item)
+    {
+        return Array.IndexOf(buffer, item, 0, size) >= 0;
+    }
+}
