@@ -96,7 +96,20 @@ public static class Program
     private static Transform Target(string path)
     {
         Transform root = FindRoot();
-        Transform t = root == null || path.Length == 0 ? null : root.Find(path);
+        Transform t = root == null || path.Length == 0 ? null : root;
+        foreach (string part in path.Split('/'))
+        {
+            // "Name#n": the n-th child of that name
+            string[] p = part.Split('#');
+            int n;
+            if (p.Length < 2 || !int.TryParse(p[1], out n))
+                n = 1;
+            Transform parent = t;
+            t = null;
+            for (int i = 0; parent != null && i < parent.childCount && t == null; i++)
+                if (parent.GetChild(i).name == p[0] && --n == 0)
+                    t = parent.GetChild(i);
+        }
         if (t == null)
             Console.WriteLine("no object " + path);
         else if (!t.gameObject.activeInHierarchy)

@@ -142,6 +142,7 @@ public class UICoinSettlement : MonoBehaviour
     public void Add(int chestCoins)
     {
         total += chestCoins;
+        totalLabel.text = total.ToString();
     }
 }
 
