@@ -52,7 +52,7 @@ public class TabSelector:MonoBehaviour
     public UITab[] tabs;
 
     int lastSelected = -1;
-    void OnEnable()
+    void Awake() // 原为 OnEnable：每次显示都重复注册点击
     {
         for (int i = 0; i < tabs.Length; i++)
         {
