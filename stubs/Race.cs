@@ -64,7 +64,7 @@ public static class SceneManager
         UIChange.instance.Leave();
     }
 
-    // 进入比赛场景，下一帧载入完成
+    // 进入比赛场景，载入要 1 秒
     public static void EnterScene(int id)
     {
         RaceLevel.instance.id = id;
@@ -75,7 +75,7 @@ public static class SceneManager
 
     private static IEnumerator Enter()
     {
-        yield return null;
+        yield return new WaitForSeconds(1f);
         EventManager.TriggerEvent(EventKey.EnterScene);
     }
 }
