@@ -86,5 +86,9 @@ public class MainTests
         panel.GetComponent<UIScrollView>().Press(false);
         Engine.Wait(1f);
         Assert.Equal(100f, panel.localPosition.y, 2);
+        Engine.Wait(10f);
+        float center = -panel.localPosition.y;
+        Assert.True(center <= -300f);
+        Assert.Contains(panel.GetComponentsInChildren<UIButton>(false), b => Mathf.Abs(b.transform.localPosition.y - center) < 1f);
     }
 }

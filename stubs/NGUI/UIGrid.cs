@@ -62,10 +62,39 @@ public class UIWrapContent : MonoBehaviour
     // 滚动视图竖着动就竖排（y = -i * itemSize），否则横排（x = i * itemSize）
     private void Layout()
     {
-        UIScrollView scroll = NGUITools.FindInParents<UIScrollView>(gameObject);
-        bool vertical = scroll != null && scroll.movement == UIScrollView.Movement.Vertical;
+        bool vertical = IsVertical();
         for (int i = 0; i < mChildren.size; i++)
             mChildren[i].localPosition = vertical ? new Vector3(0f, -i * itemSize, 0f) : new Vector3(i * itemSize, 0f, 0f);
+    }
+
+    private bool IsVertical()
+    {
+        UIScrollView scroll = NGUITools.FindInParents<UIScrollView>(gameObject);
+        return scroll != null && scroll.movement == UIScrollView.Movement.Vertical;
+    }
+
+    private void Start()
+    {
+        NGUITools.FindInParents<UIPanel>(gameObject).onClipMove += Wrap;
+    }
+
+    // 循环：离视野中心超过列表一半长度的子物体移到另一头
+    private void Wrap(UIPanel panel)
+    {
+        float length = itemSize * mChildren.size;
+        Vector3 center = new Vector3(panel.clipOffset.x, panel.clipOffset.y, 0f) - transform.localPosition;
+        bool vertical = IsVertical();
+        for (int i = 0; i < mChildren.size; i++)
+        {
+            Vector3 pos = mChildren[i].localPosition;
+            float d = vertical ? pos.y - center.y : pos.x - center.x;
+            float shift = d > length * 0.5f ? -length : (d < -length * 0.5f ? length : 0f);
+            if (vertical)
+                pos.y += shift;
+            else
+                pos.x += shift;
+            mChildren[i].localPosition = pos;
+        }
     }
 }
 

@@ -17,6 +17,7 @@ public class UIScrollView : MonoBehaviour
     public Movement movement = Movement.Horizontal;
     public OnDragFinished onDragFinished;
     public UIProgressBar horizontalScrollBar;
+    public bool restrictWithinPanel = true;
 
     private bool mIgnoreBar;
     private float mMinX, mMinY, mMaxX, mMaxY, mView, mStart, mScrollable;
@@ -38,10 +39,14 @@ public class UIScrollView : MonoBehaviour
         UpdateScrollbars();
     }
 
-    // 松手即拖动结束
+    // 松手即拖动结束，超出内容时先弹回
     public void Press(bool pressed)
     {
-        if (enabled && !pressed && onDragFinished != null)
+        if (!enabled || pressed)
+            return;
+        if (restrictWithinPanel)
+            RestrictWithinBounds(false);
+        if (onDragFinished != null)
             onDragFinished();
     }
 
