@@ -52,7 +52,7 @@ public class TabSelector:MonoBehaviour
     public UITab[] tabs;
 
     int lastSelected = -1;
-    void Awake() // 原为 OnEnable：每次显示都重复注册点击
+    void Awake()
     {
         for (int i = 0; i < tabs.Length; i++)
         {

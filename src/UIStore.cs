@@ -42,12 +42,6 @@ public class UIStore : UIBase
         flip.OnLoad();
     }
 
-    // 返回主界面
-    public void Back()
-    {
-        UIChange.instance.ChangeTo("Main");
-    }
-
     public void Item_buy(int id)
     {
         Buy(id, true, null);
@@ -66,11 +60,6 @@ public class UIStore : UIBase
     private void Buy(int id, bool isGamePause, Action onSuccess)
     {
         StoreItem item = CsvTable<StoreItem>.GetRow(id);
-        if (item == null)
-        {
-            ToolLog.LogError(LogUser.All, "没有商品: " + id);
-            return;
-        }
         buying = item;
         this.onSuccess = onSuccess;
         Bill bill = Bill.instance;
