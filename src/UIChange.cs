@@ -28,10 +28,11 @@ public class UIChange : MonoBehaviour
         next.Show();
     }
 
-    // 离开结算，回到界面
+    // 离开结算，回到大厅的界面
     public void JumpTo(string ui)
     {
         ResultControl.instance.SettleFinished();
+        UIManager.GetUI<UITop>().EnterMain(false);
         ChangeTo(ui);
     }
 

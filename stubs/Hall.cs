@@ -244,9 +244,10 @@ public class UITop : UIBase
         diamondLabel.text = pack.DiamondCount.ToString();
     }
 
+    // 也离开比赛结算
     public void Back()
     {
-        UIChange.instance.ChangeTo("Main");
+        UIChange.instance.JumpTo("Main");
     }
 }
 

@@ -13,6 +13,8 @@ public class UIGame : UIBase
     public override void OnShow()
     {
         base.OnShow();
+        // 比赛中没有顶栏
+        UIManager.GetUI<UITop>().Hide();
         levelLabel.text = "第" + RaceLevel.instance.id + "关 车" + RaceLevel.instance.car;
     }
 
@@ -207,6 +209,7 @@ public class UIReady : UIBase
     public override void OnShow()
     {
         base.OnShow();
+        UIManager.GetUI<UITop>().EnterMain(false);
         RaceLevel.instance.car = Save.GetCarData().selected;
         carLabel.text = "车" + RaceLevel.instance.car;
     }

@@ -1,7 +1,6 @@
 using System.IO;
 using System.Net;
 using System.Text;
-using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -9,22 +8,15 @@ public class BulletinTests
 {
     static readonly string[] signIn = { "wait 3", "click UIStart/Btn_Start", "wait 1", "click UILogin/Btn_Get", "click UISinglePopup/Close", "wait 1", "screen" };
 
-    static void NextDay(Play play)
-    {
-        string login = Path.Combine(play.dataDir, "LoginSave.json");
-        File.WriteAllText(login, Regex.Replace(File.ReadAllText(login), "lastQuit\":\"[^\"]*", "lastQuit\":\"1/1/2000"));
-    }
-
     [Fact]
     public void BulletinPopsOncePerVersionAndOnlineOneReplacesIt()
     {
-        Play play = new Play();
-        File.WriteAllText(Path.Combine(play.dataDir, "GKSave.json"), "{\"firstEnter\":false}");
+        Play play = Play.ToMain();
         play.Run(signIn);
         Assert.StartsWith("UIBulletin\n  Title \"公告\"", play.LastScreen());
         Assert.True(File.Exists(Path.Combine(play.dataDir, "GongGao.xml")));
 
-        NextDay(play);
+        play.NextDay();
         play.Run(signIn);
         Assert.DoesNotContain("UIBulletin", play.output);
 
@@ -48,7 +40,7 @@ public class BulletinTests
         }
         Assert.DoesNotContain("加载公告错误", play.log);
 
-        NextDay(play);
+        play.NextDay();
         play.Run(signIn);
         Assert.StartsWith("UIBulletin\n  Title \"新公告\"\n  Panel\n    Content \"新版本\"", play.LastScreen());
         Assert.Contains("\"gongGaoVer\":2", play.SaveFile("LoginSave"));
@@ -57,8 +49,7 @@ public class BulletinTests
     [Fact]
     public void AboutShowsItsTextWithTheBundleVersion()
     {
-        Play play = new Play();
-        File.WriteAllText(Path.Combine(play.dataDir, "GKSave.json"), "{\"firstEnter\":false}");
+        Play play = Play.ToMain();
         play.Run("wait 3", "click UIStart/Btn_Start", "wait 1", "click UIMain/Settings", "click UISettings/About", "wait 1", "screen");
         Assert.StartsWith("UIBulletin\n  Title \"关于\"\n  Panel\n    Content \"赛车女孩 版本：1.0.0\"", play.LastScreen());
     }

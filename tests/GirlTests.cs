@@ -1,4 +1,3 @@
-using System.IO;
 using Xunit;
 
 public class GirlTests
@@ -6,8 +5,7 @@ public class GirlTests
     [Fact]
     public void BrowseRecruitUpgradeAndSelectSurviveARestart()
     {
-        Play play = new Play();
-        File.WriteAllText(Path.Combine(play.dataDir, "GKSave.json"), "{\"firstEnter\":false}");
+        Play play = Play.ToMain();
         play.Run("wait 3", "click UIStart/Btn_Start", "wait 1", "click UILogin/Btn_Get", "click UISinglePopup/Close",
             "click UIBulletin/Close", "click UIMain/Girl", "wait 1", "click UIGirl/Switch/Right", "wait 1", "screen",
             "click UIGirl/Switch/Right", "wait 1", "screen", "click UIGirl/Switch/Right", "wait 1", "screen",

@@ -1,45 +1,26 @@
-using System.IO;
 using System.Reflection;
-using System.Text.RegularExpressions;
 using Xunit;
 
 public class LoginTests
 {
     static readonly string[] toLogin = { "wait 3", "click UIStart/Btn_Start", "wait 1", "screen" };
 
-    static string[] Then(params string[] more)
-    {
-        string[] all = new string[toLogin.Length + more.Length];
-        toLogin.CopyTo(all, 0);
-        more.CopyTo(all, toLogin.Length);
-        return all;
-    }
-
-    static Play ToMain(string pack)
-    {
-        Play play = new Play();
-        File.WriteAllText(Path.Combine(play.dataDir, "GKSave.json"), "{\"firstEnter\":false}");
-        File.WriteAllText(Path.Combine(play.dataDir, "PackData.json"), pack);
-        return play;
-    }
-
     [Fact]
     public void SignInGrantsTodayThenShowsTakenAndNextDayOffersTheNext()
     {
-        Play play = ToMain("{}");
-        play.Run(Then("click UILogin/Btn_Get", "screen", "click UISinglePopup/Close", "screen"));
+        Play play = Play.ToMain();
+        play.Run(Play.Then(toLogin, "click UILogin/Btn_Get", "screen", "click UISinglePopup/Close", "screen"));
         Assert.Contains("Hint \"充值10元成为VIP，签到奖励1.5倍\"", play.output);
         Assert.Contains("Content [IconJinBi]\n    Label \"1000\"", play.output);
         Assert.StartsWith("UIBulletin\n  Title \"公告\"", play.LastScreen());
         Assert.Contains("\"CoinCount\":1000", play.SaveFile("PackData"));
 
-        play.Run(Then("click UIMain/Login", "screen"));
+        play.Run(Play.Then(toLogin, "click UIMain/Login", "screen"));
         Assert.Contains("Ok [DuiGou]", play.LastScreen());
         Assert.Contains("Label \"关闭\"", play.LastScreen());
 
-        string login = Path.Combine(play.dataDir, "LoginSave.json");
-        File.WriteAllText(login, Regex.Replace(File.ReadAllText(login), "lastQuit\":\"[^\"]*", "lastQuit\":\"1/1/2000"));
-        play.Run(Then("click UILogin/Btn_Get", "screen"));
+        play.NextDay();
+        play.Run(Play.Then(toLogin, "click UILogin/Btn_Get", "screen"));
         Assert.Contains("Content [IconZuanShi]\n    Label \"10\"", play.LastScreen());
         Assert.Contains("\"signDays\":2", play.SaveFile("LoginSave"));
     }
@@ -47,14 +28,14 @@ public class LoginTests
     [Fact]
     public void VipGetsTheBonusAndPaidPlayerSeesTheGap()
     {
-        Play play = ToMain("{\"rmb\":20,\"vipLevel\":1}");
-        play.Run(Then("click UILogin/Btn_Get", "screen"));
+        Play play = Play.ToMain("PackData.json", "{\"rmb\":20,\"vipLevel\":1}");
+        play.Run(Play.Then(toLogin, "click UILogin/Btn_Get", "screen"));
         Assert.Contains("Hint \"VIP签到奖励1.5倍\"", play.output);
         Assert.DoesNotContain("btn_vip", play.output);
         Assert.Contains("Label \"1500(VIP加成)\"", play.LastScreen());
 
-        play = ToMain("{\"rmb\":5}");
-        play.Run(Then("click UILogin/btn_vip", "screen"));
+        play = Play.ToMain("PackData.json", "{\"rmb\":5}");
+        play.Run(Play.Then(toLogin, "click UILogin/btn_vip", "screen"));
         Assert.Contains("Hint \"再充值5元成为VIP，签到奖励1.5倍\"", play.output);
         Assert.Contains("UIExchange", play.LastScreen());
     }

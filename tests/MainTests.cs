@@ -1,22 +1,12 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
 public class MainTests
 {
-    // 跳过开场比赛；file 写入一个存档
-    public static Play ToMain(string file = "GKSave.json", string text = "{\"firstEnter\":false}")
-    {
-        Play play = new Play();
-        File.WriteAllText(Path.Combine(play.dataDir, "GKSave.json"), "{\"firstEnter\":false}");
-        File.WriteAllText(Path.Combine(play.dataDir, file), text);
-        return play;
-    }
-
     [Fact]
     public void MainShowsCarStatusAndEachButtonOpensItsScreen()
     {
-        Play play = ToMain();
+        Play play = Play.ToMain();
         string[] navs = { "Upgrade UITop/Back UICarUpgrade", "Race UIChapters/Back UIChapters", "Ach AchUIMgr/Back AchUIMgr", "Mission MissionUIMgr/Back MissionUIMgr", "Store UITop/Back UIStore", "Login UILogin/Btn_Get UILogin", "Bulletin UIBulletin/Close UIBulletin", "Settings UISettings/Close UISettings", "Girl UITop/Back UIGirl", "KeFu UIKeFuPopup/Close UIKeFuPopup" };
         string cmds = "wait 3|click UIStart/Btn_Start|screen|click UILogin/Btn_Get|click UISinglePopup/Close|click UIBulletin/Close";
         foreach (string nav in navs)
@@ -42,7 +32,7 @@ public class MainTests
     [Fact]
     public void SavedLanguageLocalizesLabels()
     {
-        Play play = ToMain("PlayerPrefs.txt", "Language=English");
+        Play play = Play.ToMain("PlayerPrefs.txt", "Language=English");
         play.Run("wait 3", "click UIStart/Btn_Start", "screen");
         Assert.Contains("Girl\n    Label \"Girls\"\n  Store\n    Label \"Store\"", play.output);
     }
@@ -60,7 +50,7 @@ public class MainTests
     [Fact]
     public void ActivitiesBuyAndLeaveWhenBoughtOrAfterFirstExchange()
     {
-        Play play = ToMain("PackData.json", "{\"DiamondCount\":100}");
+        Play play = Play.ToMain("PackData.json", "{\"DiamondCount\":100}");
         string g = "click UIMain/Activities/Panel/Group/HuoDong";
         play.Run("wait 3", "click UIStart/Btn_Start", "click UILogin/Btn_Get", "click UISinglePopup/Close", "click UIBulletin/Close", "drag UIMain/Activities/Panel 0 30", "screen",
             g + "ChaoZhi", "click UIBulletin/Close", g + "XinShou", "click UIBagPopup/Close", "wait 4", g + "ShuangBei", "click UIExchange/Items/I3/Btn_buy", "click UIExchange/Close", "screen");

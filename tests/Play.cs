@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Text.RegularExpressions;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -16,6 +17,34 @@ public class Play
     {
         dataDir = Path.Combine(Path.GetTempPath(), "racing-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dataDir);
+    }
+
+    // A player past the first race; file and text: one more save to start from.
+    public static Play ToMain(string file = "GKSave.json", string text = "{\"firstEnter\":false}")
+    {
+        Play play = new Play();
+        play.Write("GKSave.json", "{\"firstEnter\":false}");
+        play.Write(file, text);
+        return play;
+    }
+
+    public void Write(string file, string text)
+    {
+        File.WriteAllText(Path.Combine(dataDir, file), text);
+    }
+
+    // The sign-in was last taken on an earlier day.
+    public void NextDay()
+    {
+        Write("LoginSave.json", Regex.Replace(SaveFile("LoginSave"), "lastQuit\":\"[^\"]*", "lastQuit\":\"1/1/2000"));
+    }
+
+    public static string[] Then(string[] first, params string[] more)
+    {
+        string[] all = new string[first.Length + more.Length];
+        first.CopyTo(all, 0);
+        more.CopyTo(all, first.Length);
+        return all;
     }
 
     // Runs one start of the game; returns what the screen printed.

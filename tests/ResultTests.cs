@@ -1,4 +1,3 @@
-using System.IO;
 using System.Reflection;
 using Xunit;
 
@@ -7,19 +6,11 @@ public class ResultTests
     const string Chest = "click UISettleSuccess/Chests/Chest(Clone)";
     static readonly string[] FirstLose = { "wait 3", "click UIStart/Btn_Start", "wait 1", "click UIGame/Lose" };
 
-    static string[] Then(params string[] more)
-    {
-        string[] all = new string[FirstLose.Length + more.Length];
-        FirstLose.CopyTo(all, 0);
-        more.CopyTo(all, FirstLose.Length);
-        return all;
-    }
-
     [Fact]
     public void WinShowsCoinsWithGirlBonusAndButtonsAfterTheLastChest()
     {
         Play play = new Play();
-        File.WriteAllText(Path.Combine(play.dataDir, "GirlSave.json"), "{\"owns\":[{\"id\":1,\"lv\":2}],\"selected\":1}");
+        play.Write("GirlSave.json", "{\"owns\":[{\"id\":1,\"lv\":2}],\"selected\":1}");
         play.Run("wait 3", "click UIStart/Btn_Start", "wait 1", "click UIGame/Win", Chest, "click UISettleSuccess/Btns/Next",
             "click UIReady/Go", "wait 1", "click UIGame/Win", Chest + "#2", "screen", Chest, "screen", "click UISettleSuccess/Btns/Back", "screen");
         string[] s = play.output.Split("--\n");
@@ -36,7 +27,7 @@ public class ResultTests
     public void ReviveUnpaidOrCountdownOverGoesOnToGiftPay()
     {
         Play play = new Play();
-        play.Run(Then("wait 1", "screen", "click UIRevive/Revive", "screen", "click UIGiftPay/Close", "click UIFailGuide/Close",
+        play.Run(Play.Then(FirstLose, "wait 1", "screen", "click UIRevive/Revive", "screen", "click UIGiftPay/Close", "click UIFailGuide/Close",
             "click UISettleFail/Btns/Retry", "click UIReady/Go", "wait 1", "click UIGame/Lose", "wait 11", "screen"));
         string[] s = play.output.Split("--\n");
         Assert.StartsWith("UIRevive\n  Hint \"立即复活，继续比赛！\"\n  Bounce\n    Light\n    Cd \"9\"", s[0]);
@@ -49,17 +40,17 @@ public class ResultTests
     public void GiftPayBuysItem8ThenFailGuideLeadsToCarPurchase()
     {
         Play play = new Play();
-        play.Run(Then("click UIRevive/Skip", "click UIGiftPay/Get", "screen", "click UIFailGuide/Car", "screen"));
+        play.Run(Play.Then(FirstLose, "click UIRevive/Skip", "click UIGiftPay/Get", "screen", "click UIFailGuide/Car", "screen"));
         Assert.Contains("pay 008 unpaid", play.log);
         Assert.StartsWith("UIFailGuide\n  Car \"买新车\"", play.output);
-        Assert.StartsWith("UICarPurchase", play.LastScreen());
+        Assert.Contains("Back\n    Label \"返回\"\nUICarPurchase", play.LastScreen());
     }
 
     [Fact]
     public void SecondFailOffersTrialRaceThenTheCarSale()
     {
         Play play = new Play();
-        play.Run(Then("click UIRevive/Skip", "click UIGiftPay/Close", "click UIFailGuide/Close", "screen", "click UISettleFail/Btns/Retry",
+        play.Run(Play.Then(FirstLose, "click UIRevive/Skip", "click UIGiftPay/Close", "click UIFailGuide/Close", "screen", "click UISettleFail/Btns/Retry",
             "click UIReady/Go", "wait 1", "click UIGame/Lose", "click UIRevive/Skip", "click UIGiftPay/Close", "click UIFailGuide/Close", "screen",
             "click UITrialPopup/Trial", "wait 1", "screen", "click UIGame/Win", Chest, "click UISettleSuccess/Btns/Back", "screen", "click UISalePopup/Buy"));
         string[] s = play.output.Split("--\n");

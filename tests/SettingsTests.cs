@@ -6,7 +6,7 @@ public class SettingsTests
     [Fact]
     public void SwitchesAreSavedAndNotifyOffCancelsPush()
     {
-        Play play = MainTests.ToMain();
+        Play play = Play.ToMain();
         play.Run("wait 3", "click UIStart/Btn_Start", "click UIMain/Settings", "click UISettings/Voice", "click UISettings/Hand", "click UISettings/Notify", "click UISettings/Close");
         Assert.Equal(2, play.log.Split("audio 204").Length);
         Assert.Contains("push cancelled", play.log);
@@ -20,7 +20,7 @@ public class SettingsTests
     [Fact]
     public void QuitDialogNoClosesAndYesEndsTheGame()
     {
-        Play play = MainTests.ToMain();
+        Play play = Play.ToMain();
         string[] s = play.Run("wait 3", "click UIStart/Btn_Start", "click UIMain/Quit", "screen", "click UIQuitDialog/No", "screen", "click UIMain/Quit", "click UIQuitDialog/Yes", "screen").Split("--\n");
         Assert.Equal(3, s.Length);
         Assert.Contains("UIQuitDialog\n  Title \"确定退出游戏吗？\"", s[0]);

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using Xunit;
 
 public class StoreTests
@@ -7,14 +6,8 @@ public class StoreTests
     // 签到后（1000 金币）在主界面继续操作
     static Play Run(string pack, params string[] more)
     {
-        Play play = new Play();
-        File.WriteAllText(Path.Combine(play.dataDir, "GKSave.json"), "{\"firstEnter\":false}");
-        File.WriteAllText(Path.Combine(play.dataDir, "PackData.json"), pack);
-        string[] start = { "wait 3", "click UIStart/Btn_Start", "wait 1", "click UILogin/Btn_Get", "click UISinglePopup/Close", "click UIBulletin/Close" };
-        string[] all = new string[start.Length + more.Length];
-        start.CopyTo(all, 0);
-        more.CopyTo(all, start.Length);
-        play.Run(all);
+        Play play = Play.ToMain("PackData.json", pack);
+        play.Run(Play.Then(new string[] { "wait 3", "click UIStart/Btn_Start", "wait 1", "click UILogin/Btn_Get", "click UISinglePopup/Close", "click UIBulletin/Close" }, more));
         return play;
     }
 
