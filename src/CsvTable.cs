@@ -31,16 +31,7 @@ public static class CsvTable<T> where T : class, new()
     {
         Dictionary<int, T> rows = new Dictionary<int, T>();
         TextAsset text = Resources.Load<TextAsset>("Csv/" + typeof(T).Name);
-        if (text == null)
-        {
-            Debug.LogError("没有表格: " + typeof(T).Name);
-            return rows;
-        }
         List<List<string>> records = Parse(text.text);
-        if (records.Count == 0)
-        {
-            return rows;
-        }
         List<string> header = records[0];
         MemberInfo[] members = new MemberInfo[header.Count];
         int idColumn = -1;
@@ -115,8 +106,7 @@ public static class CsvTable<T> where T : class, new()
         List<string> record = new List<string>();
         StringBuilder cell = new StringBuilder();
         bool quoted = false;
-        int start = text.Length > 0 && text[0] == '\uFEFF' ? 1 : 0;
-        for (int i = start; i < text.Length; i++)
+        for (int i = 0; i < text.Length; i++)
         {
             char c = text[i];
             if (quoted)

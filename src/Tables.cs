@@ -91,7 +91,6 @@ public class Vip
 public class Car
 {
     public int ID;
-    public string Name;
     // 解锁条件，空表示不需要解锁
     public string Unlock;
 }

@@ -9,11 +9,9 @@ public class UI3D
 {
     public static UI3D instance = new UI3D();
 
-    public HallType hall;
-
     public void Change(HallType type)
     {
-        hall = type;
+        Debug.Log("3d hall " + type);
     }
 
     public void Preload(HallType type)

@@ -89,7 +89,6 @@ public class RaceLevel
 
     public int id = 1;
     public int car;
-    public int carLevel = 1;
 
     public RewardInfo Reward(bool win)
     {
@@ -230,7 +229,6 @@ public class UIReady : UIBase
     public void UseCar(int carID, bool flag, int lv)
     {
         RaceLevel.instance.car = carID;
-        RaceLevel.instance.carLevel = lv;
         UILevelDetail.isRace = true;
     }
 
