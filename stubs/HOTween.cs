@@ -1,4 +1,4 @@
-// HOTween stand-in (small): tweens of a float, Vector2, Vector3 or Color property (or field) of
+// HOTween stand-in (small): tweens of a Vector3 or Color property (or field) of
 // any object, stepped every frame by Time.deltaTime from a hidden runner on a "HOTween" object;
 // plus TweenVar, an eased value read at a given time.
 using System;
@@ -19,8 +19,7 @@ namespace Holoville.HOTween
 {
     public enum EaseType
     {
-        Linear, EaseInSine, EaseOutSine, EaseInOutSine, EaseInQuad, EaseOutQuad, EaseInOutQuad,
-        EaseInCubic, EaseOutCubic, EaseInOutCubic, EaseInBack, EaseOutBack
+        EaseInOutSine, EaseInQuad, EaseOutQuad, EaseInOutQuad, EaseInCubic, EaseOutBack
     }
 
     public enum LoopType
@@ -37,16 +36,11 @@ namespace Holoville.HOTween
             float u = 1f - t;
             switch (ease)
             {
-                case EaseType.EaseInSine: return 1f - (float)Math.Cos(t * Math.PI / 2);
-                case EaseType.EaseOutSine: return (float)Math.Sin(t * Math.PI / 2);
                 case EaseType.EaseInOutSine: return (1f - (float)Math.Cos(t * Math.PI)) / 2f;
                 case EaseType.EaseInQuad: return t * t;
                 case EaseType.EaseOutQuad: return 1f - u * u;
                 case EaseType.EaseInOutQuad: return t < 0.5f ? 2f * t * t : 1f - 2f * u * u;
                 case EaseType.EaseInCubic: return t * t * t;
-                case EaseType.EaseOutCubic: return 1f - u * u * u;
-                case EaseType.EaseInOutCubic: return t < 0.5f ? 4f * t * t * t : 1f - 4f * u * u * u;
-                case EaseType.EaseInBack: return t * t * ((s + 1f) * t - s);
                 case EaseType.EaseOutBack: return 1f - u * u * ((s + 1f) * u - s);
                 default: return t;
             }
@@ -55,13 +49,6 @@ namespace Holoville.HOTween
         // a + (b - a) * k，逐分量
         public static object Lerp(object a, object b, float k)
         {
-            if (a is float)
-                return (float)a + ((float)b - (float)a) * k;
-            if (a is Vector2)
-            {
-                Vector2 v = (Vector2)a, w = (Vector2)b;
-                return new Vector2(v.x + (w.x - v.x) * k, v.y + (w.y - v.y) * k);
-            }
             if (a is Vector3)
             {
                 Vector3 v = (Vector3)a, w = (Vector3)b;
@@ -136,10 +123,9 @@ namespace Holoville.HOTween
                 if (props[i] == null && fields[i] == null)
                     throw new ArgumentException("HOTween: " + target.GetType().Name + " has no property " + parms.props[i]);
                 object now = Get(i);
-                object given = now is float ? Convert.ToSingle(parms.ends[i]) : parms.ends[i];
                 // From：先跳到给定值，再回到现在的值
-                starts[i] = from ? given : now;
-                ends[i] = from ? now : given;
+                starts[i] = from ? parms.ends[i] : now;
+                ends[i] = from ? now : parms.ends[i];
                 Set(i, starts[i]);
             }
         }

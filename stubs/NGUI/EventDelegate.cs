@@ -42,7 +42,7 @@ public class EventDelegate
         if (string.IsNullOrEmpty(methodName))
             return;
         MonoBehaviour mb = target;
-        Type type = mb == null && !string.IsNullOrEmpty(typeName) ? FindType(typeName) : null;
+        Type type = mb == null && !string.IsNullOrEmpty(typeName) ? PrefabLoader.FindType(typeName) : null;
         if (type != null)
             mb = UnityEngine.Object.FindObjectOfType(type) as MonoBehaviour;
         MethodInfo method = null;
@@ -70,13 +70,6 @@ public class EventDelegate
         return del;
     }
 
-    public static EventDelegate Add(List<EventDelegate> list, EventDelegate del)
-    {
-        if (list != null && del != null && !list.Contains(del))
-            list.Add(del);
-        return del;
-    }
-
     public static void Execute(List<EventDelegate> list)
     {
         if (list == null)
@@ -87,18 +80,6 @@ public class EventDelegate
             if (del != null)
                 del.Execute();
         }
-    }
-
-    // 按类名在已加载的程序集中找 MonoBehaviour 类型（游戏的类都在全局命名空间，预制体读取器也这样找）
-    private static Type FindType(string name)
-    {
-        foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
-        {
-            Type type = assembly.GetType(name);
-            if (type != null && typeof(MonoBehaviour).IsAssignableFrom(type))
-                return type;
-        }
-        return null;
     }
 }
 
@@ -127,17 +108,13 @@ public class UIButton : MonoBehaviour
     public static UIButton current;
 
     public List<EventDelegate> onClick = new List<EventDelegate>();
-    [field: SerializeField] public bool isEnabled { get; set; } = true;
-
-    [SerializeField] private string mNormalSprite;
+    public bool isEnabled { get; } = true;
 
     // 正常状态的图：同一物体上的 UISprite 随之换图
     public string normalSprite
     {
-        get { return mNormalSprite; }
         set
         {
-            mNormalSprite = value;
             UISprite sprite = GetComponent<UISprite>();
             if (sprite != null)
                 sprite.spriteName = value;

@@ -14,15 +14,6 @@ public static class NGUITools
         return go;
     }
 
-    public static GameObject AddChild(GameObject parent)
-    {
-        GameObject go = new GameObject("GameObject");
-        go.transform.parent = parent.transform;
-        go.transform.localPosition = Vector3.zero;
-        go.transform.localScale = Vector3.one;
-        return go;
-    }
-
     public static T FindInParents<T>(GameObject go) where T : Component
     {
         return go == null ? null : FindInParents<T>(go.transform);
@@ -39,19 +30,12 @@ public static class NGUITools
         }
         return null;
     }
-
-    public static void SetActive(GameObject go, bool state)
-    {
-        if (go != null)
-            go.SetActive(state);
-    }
 }
 
 public class RealTime : MonoBehaviour
 {
     // 游戏暂停（timeScale = 0）时界面照常动
     public static float deltaTime { get { return Time.unscaledDeltaTime; } }
-    public static float time { get { return Time.realtimeSinceStartup; } }
 }
 
 public class UIRoot : MonoBehaviour

@@ -1,4 +1,4 @@
-// NGUI stand-in (small): UIGrid (one row or one column of fixed-size cells) and the game's
+// NGUI stand-in (small): UIGrid (one row of fixed-size cells) and the game's
 // customised UIWrapContent (its active items in child order, itemSize apart), whose list is
 // NGUI's BetterList (a public buffer and size).
 using System;
@@ -6,9 +6,6 @@ using UnityEngine;
 
 public class UIGrid : MonoBehaviour
 {
-    public enum Arrangement { Horizontal, Vertical }
-
-    public Arrangement arrangement = Arrangement.Horizontal;
     public float cellWidth = 200f;
     public float cellHeight = 200f;
     public bool hideInactive = true;
@@ -18,7 +15,7 @@ public class UIGrid : MonoBehaviour
         Reposition();
     }
 
-    // 子物体按顺序排开：横排 x = i * cellWidth，竖排 y = -i * cellHeight
+    // 子物体按顺序横排：x = i * cellWidth
     public void Reposition()
     {
         int index = 0;
@@ -27,8 +24,7 @@ public class UIGrid : MonoBehaviour
             Transform child = transform.GetChild(i);
             if (hideInactive && !child.gameObject.activeSelf)
                 continue;
-            bool row = arrangement == Arrangement.Horizontal;
-            child.localPosition = row ? new Vector3(index * cellWidth, 0f, 0f) : new Vector3(0f, -index * cellHeight, 0f);
+            child.localPosition = new Vector3(index * cellWidth, 0f, 0f);
             index++;
         }
     }
@@ -107,7 +103,6 @@ public class BetterList<T>
     public T this[int i]
     {
         get { return buffer[i]; }
-        set { buffer[i] = value; }
     }
 
     public void Add(T item)
@@ -135,10 +130,5 @@ public class BetterList<T>
     {
         Array.Clear(buffer, 0, size);
         size = 0;
-    }
-
-    public bool Contains(T item)
-    {
-        return Array.IndexOf(buffer, item, 0, size) >= 0;
     }
 }

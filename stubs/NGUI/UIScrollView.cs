@@ -188,8 +188,6 @@ public class SpringPanel : MonoBehaviour
 
 public class UIProgressBar : MonoBehaviour
 {
-    public static UIProgressBar current;
-
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
     [SerializeField] private float mValue;
@@ -203,10 +201,7 @@ public class UIProgressBar : MonoBehaviour
             if (v == mValue)
                 return;
             mValue = v;
-            UIProgressBar previous = current;
-            current = this;
             EventDelegate.Execute(onChange);
-            current = previous;
         }
     }
 }

@@ -13,12 +13,6 @@ public class UIWidget : MonoBehaviour
     [field: SerializeField] public int width { get; set; } = 100;
     [field: SerializeField] public int height { get; set; } = 100;
 
-    public float alpha
-    {
-        get { return color.a; }
-        set { color = new Color(color.r, color.g, color.b, value); }
-    }
-
     // 美术是空白占位图：像素尺寸就是占位图的 100x100
     public virtual void MakePixelPerfect()
     {
@@ -76,7 +70,6 @@ public class UIInput : MonoBehaviour
 
     public string defaultText
     {
-        get { return mDefaultText; }
         set
         {
             mDefaultText = value;

@@ -13,15 +13,8 @@ internal static class Cloner
     {
         if ((object)original == null)
             throw new ArgumentException("The Object you want to instantiate is null.");
-        GameObject g = original as GameObject;
-        Component c = original as Component;
-        if ((object)g == null && (object)c == null)
-        {
-            Object copy = original.ShallowCopy();
-            copy.name = original.name + "(Clone)";
-            return copy;
-        }
-        GameObject source = (object)g != null ? g : c.go;
+        // the game instantiates GameObjects only
+        GameObject source = (GameObject)original;
         Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
         GameObject root = CopyTree(source, map);
         foreach (KeyValuePair<object, object> pair in map)
@@ -32,7 +25,7 @@ internal static class Cloner
         root.objectName = source.objectName + "(Clone)";
         Engine.Attach(root, parent);
         Engine.Changed(root, false);
-        return (Object)map[original];
+        return root;
     }
 
     // new objects and components, not yet in the scene; fields are copied afterwards

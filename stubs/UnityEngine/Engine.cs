@@ -16,11 +16,11 @@ public static class Engine
     public static bool quitRequested;
 
     private static bool quitting;
-    private static readonly string[] steps = { "Start", "Update", "LateUpdate" };
+    private static readonly string[] steps = { "Start", "Update" };
     private static readonly List<Coroutine> routines = new List<Coroutine>();
     private static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
 
-    // a frame: Start (the first time), Update and LateUpdate on the live behaviours, then the coroutines
+    // a frame: Start (the first time) and Update on the live behaviours, then the coroutines
     public static void Frame(int count)
     {
         for (int n = 0; n < count; n++)
@@ -28,7 +28,6 @@ public static class Engine
             Time.unscaledDeltaTime = FrameTime;
             Time.deltaTime = FrameTime * Time.timeScale;
             Time.now += Time.deltaTime;
-            Time.realNow += FrameTime;
             Time.frameCount++;
             List<Component> list = new List<Component>();
             foreach (GameObject g in roots.ToArray())
@@ -60,7 +59,7 @@ public static class Engine
         foreach (GameObject g in roots.ToArray())
             Destroy(g);
         routines.Clear();
-        Time.now = Time.realNow = 0.0;
+        Time.now = 0.0;
         Time.frameCount = 0;
         Time.timeScale = 1f;
         Time.deltaTime = FrameTime;
@@ -156,7 +155,7 @@ public static class Engine
         Send(b, on ? "OnEnable" : "OnDisable");
     }
 
-    // immediate: OnDisable and OnDestroy on the subtree's components, then all is marked destroyed and detached
+    // immediate: OnDisable on the subtree's components, then all is marked destroyed and detached
     internal static void Destroy(Object obj)
     {
         if ((object)obj == null || obj.destroyed || obj.dying || obj is Transform)
@@ -175,8 +174,6 @@ public static class Engine
         {
             if (c is Behaviour)
                 SetLive((Behaviour)c, false);
-            if (c.awoken)
-                Send(c, "OnDestroy");
             if (c is MonoBehaviour)
                 StopCoroutines((MonoBehaviour)c);
         }
@@ -308,15 +305,12 @@ public static class Engine
 public static class Time
 {
     internal static double now;
-    internal static double realNow;
 
     public static float deltaTime { get; internal set; } = Engine.FrameTime;
     public static float unscaledDeltaTime { get; internal set; } = Engine.FrameTime;
     public static int frameCount { get; internal set; }
     public static float timeScale { get; set; } = 1f;
     public static float time { get { return (float)now; } }
-    // frames are simulated, so this advances 1/30 s a frame too
-    public static float realtimeSinceStartup { get { return (float)realNow; } }
 }
 
 // returned by StartCoroutine; yielding one waits until it has finished

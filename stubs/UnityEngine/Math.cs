@@ -16,16 +16,9 @@ public struct Vector2
     }
 
     public static Vector2 zero { get { return new Vector2(0f, 0f); } }
-    public static Vector2 one { get { return new Vector2(1f, 1f); } }
-    public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
-    public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-    public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-    public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
-    public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
     public static bool operator ==(Vector2 a, Vector2 b) { return Vector3.Near(a.x - b.x, a.y - b.y, 0f); }
     public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
     public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
-    public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
     public override bool Equals(object other) { return other is Vector2 && this == (Vector2)other; }
     public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2); }
     public override string ToString() { return "(" + Vector3.F(x) + ", " + Vector3.F(y) + ")"; }
@@ -44,21 +37,15 @@ public struct Vector3
         this.z = z;
     }
 
-    public Vector3(float x, float y) : this(x, y, 0f) { }
     public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
     public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
     public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
-    public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
     public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
-    public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
     public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
-    public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
     public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
     public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-    public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
     public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
     public static Vector3 operator *(float d, Vector3 a) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-    public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
 
     // equal when closer than a hundred-thousandth, so values reached by lerping compare equal
     public static bool operator ==(Vector3 a, Vector3 b) { return Near(a.x - b.x, a.y - b.y, a.z - b.z); }
@@ -70,7 +57,6 @@ public struct Vector3
         return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
     }
 
-    public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
     public override bool Equals(object other) { return other is Vector3 && this == (Vector3)other; }
     public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
     public override string ToString() { return "(" + F(x) + ", " + F(y) + ", " + F(z) + ")"; }
@@ -85,8 +71,6 @@ public struct Color
     public float b;
     public float a;
 
-    public Color(float r, float g, float b) : this(r, g, b, 1f) { }
-
     public Color(float r, float g, float b, float a)
     {
         this.r = r;
@@ -97,15 +81,7 @@ public struct Color
 
     public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
     public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
-    public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
     public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
-    public static Color gray { get { return grey; } }
-    public static Color Lerp(Color x, Color y, float t) { return LerpUnclamped(x, y, Mathf.Clamp01(t)); }
-
-    public static Color LerpUnclamped(Color x, Color y, float t)
-    {
-        return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
-    }
 
     public static bool operator ==(Color x, Color y) { return x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a; }
     public static bool operator !=(Color x, Color y) { return !(x == y); }
@@ -115,30 +91,15 @@ public struct Color
 
 public static class Mathf
 {
-    public const float PI = (float)Math.PI;
-
     public static float Abs(float f) { return Math.Abs(f); }
-    public static int Abs(int i) { return Math.Abs(i); }
     public static int Min(int a, int b) { return a < b ? a : b; }
-    public static float Min(float a, float b) { return a < b ? a : b; }
     public static int Max(int a, int b) { return a > b ? a : b; }
-    public static float Max(float a, float b) { return a > b ? a : b; }
-    public static float Sin(float f) { return (float)Math.Sin(f); }
-    public static float Cos(float f) { return (float)Math.Cos(f); }
-    public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
-    public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
     public static int FloorToInt(float f) { return (int)Math.Floor(f); }
     public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
-    public static int RoundToInt(float f) { return (int)Math.Round(f); }
     public static int Clamp(int value, int min, int max) { return value < min ? min : (value > max ? max : value); }
     public static float Clamp(float value, float min, float max) { return value < min ? min : (value > max ? max : value); }
     public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
     public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-
-    public static bool Approximately(float a, float b)
-    {
-        return Math.Abs(a - b) <= 1e-6f * Math.Max(1f, Math.Max(Math.Abs(a), Math.Abs(b)));
-    }
 }
 
 public static class Random

@@ -13,14 +13,12 @@ namespace UnityEngine;
 public static class Debug
 {
     public static void Log(object message) { Console.Error.WriteLine(message == null ? "Null" : message.ToString()); }
-    public static void LogWarning(object message) { Log("Warning: " + message); }
     public static void LogError(object message) { Log("Error: " + message); }
 }
 
 public enum NetworkReachability
 {
     NotReachable,
-    ReachableViaCarrierDataNetwork,
     ReachableViaLocalAreaNetwork
 }
 
@@ -40,7 +38,6 @@ public static class Application
     }
 
     public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
-    public static bool isPlaying { get { return true; } }
 
     // OnApplicationQuit to every scene component, then Engine.quitRequested ends the host's loop
     public static void Quit() { Engine.Quit(); }
@@ -51,7 +48,6 @@ public class WWW
 {
     private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
     private readonly Task task;
-    private volatile bool done;
     private byte[] data = new byte[0];
     private string failure;
 
@@ -72,13 +68,10 @@ public class WWW
         {
             failure = e.Message;
         }
-        done = true;
     }
 
     internal void WaitDone() { task.Wait(); }
-    public bool isDone { get { return done; } }
     public byte[] bytes { get { return data; } }
-    public string text { get { return Encoding.UTF8.GetString(data).TrimStart('\uFEFF'); } }
     public string error { get { return failure; } }
 }
 
@@ -93,7 +86,6 @@ public class TextAsset : Object
     }
 
     public string text { get { return Encoding.UTF8.GetString(data).TrimStart('\uFEFF'); } }
-    public byte[] bytes { get { return data; } }
 }
 
 // key=value lines (both URI-escaped) in persistentDataPath/PlayerPrefs.txt, written on every change
@@ -108,22 +100,11 @@ public static class PlayerPrefs
         return Values().TryGetValue(key, out value) ? value : defaultValue;
     }
 
-    public static string GetString(string key) { return GetString(key, ""); }
-
     public static void SetString(string key, string value)
     {
         Values()[key] = value;
         Save();
     }
-
-    public static int GetInt(string key, int defaultValue)
-    {
-        int result;
-        return int.TryParse(GetString(key, null), out result) ? result : defaultValue;
-    }
-
-    public static void SetInt(string key, int value) { SetString(key, value.ToString()); }
-    public static bool HasKey(string key) { return Values().ContainsKey(key); }
 
     public static void Save()
     {
@@ -156,25 +137,17 @@ public static class PlayerPrefs
 
 public class AudioListener : Behaviour { public static float volume { get; set; } = 1f; }
 
+// nothing is drawn, so playing changes nothing
 public class ParticleSystem : Component
 {
-    public bool isPlaying { get; private set; }
-
-    public void Play(bool withChildren)
-    {
-        ParticleSystem[] all = withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new ParticleSystem[] { this };
-        for (int i = 0; i < all.Length; i++)
-            all[i].isPlaying = true;
-    }
-
-    public void Play() { Play(true); }
-    public void Stop() { isPlaying = false; }
+    // nothing is drawn here: the effect is only logged
+    public void Play(bool withChildren) { Debug.Log("particles " + name); }
 }
 
 public class Renderer : Component
 {
     // its own material, as Unity gives each renderer an instance
-    public Material material { get; set; } = new Material();
+    public Material material { get; } = new Material();
 }
 
 public class Material : Object

@@ -26,7 +26,6 @@ public class Object
     }
 
     public static void Destroy(Object obj) { Engine.Destroy(obj); }
-    public static Object Instantiate(Object original) { return Cloner.Clone(original, null); }
     public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null); }
 
     // the clone is parented before it wakes (NGUI's AddChild uses this)
@@ -47,7 +46,6 @@ public class Object
     }
 
     public static T FindObjectOfType<T>() where T : Object { return FindObjectOfType(typeof(T)) as T; }
-    internal Object ShallowCopy() { return (Object)MemberwiseClone(); }
 
     public static bool operator ==(Object x, Object y)
     {
@@ -72,7 +70,6 @@ public class GameObject : Object
     internal bool activeSelfFlag = true;
     internal bool sceneRoot;
 
-    public GameObject() : this("New Game Object") { }
     public GameObject(string name) : this(name, true) { }
 
     // inScene false: an asset, or a clone under construction (no messages until it is placed)
@@ -185,10 +182,8 @@ public class Component : Object
     public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
     public Renderer renderer { get { return GetComponent<Renderer>(); } }
     public T GetComponent<T>() where T : Component { return go.GetComponent(typeof(T)) as T; }
-    public Component GetComponent(Type type) { return go.GetComponent(type); }
     public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return go.GetComponentsInChildren<T>(includeInactive); }
     public void SendMessage(string methodName) { go.SendMessage(methodName); }
-    public void BroadcastMessage(string methodName) { go.BroadcastMessage(methodName); }
 }
 
 public class Behaviour : Component
@@ -214,6 +209,5 @@ public class Behaviour : Component
 public class MonoBehaviour : Behaviour
 {
     public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-    public void StopAllCoroutines() { Engine.StopCoroutines(this); }
     public static void print(object message) { Debug.Log(message); }
 }

@@ -68,17 +68,6 @@ public class Transform : Component
             Vector3 p = localPosition;
             return parentT.position + new Vector3(p.x * s.x, p.y * s.y, p.z * s.z);
         }
-        set
-        {
-            if ((object)parentT == null)
-            {
-                localPosition = value;
-                return;
-            }
-            Vector3 s = parentT.WorldScale();
-            Vector3 d = value - parentT.position;
-            localPosition = new Vector3(s.x == 0f ? 0f : d.x / s.x, s.y == 0f ? 0f : d.y / s.y, s.z == 0f ? 0f : d.z / s.z);
-        }
     }
 
     public void Rotate(Vector3 eulerAngles) { this.eulerAngles = this.eulerAngles + eulerAngles; }
