@@ -67,7 +67,10 @@ public class TabSelector:MonoBehaviour
     }
     void SelectedTab(int page)
     {
-        tabs[lastSelected].Select(false);
+        if (lastSelected != page)
+        {
+            tabs[lastSelected].Select(false);
+        }
         lastSelected = page;
         this.page = page;
     }

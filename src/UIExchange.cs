@@ -108,16 +108,10 @@ public class UIExchange : UIBase
         {
             return;
         }
-        if (type == PropType.Coin)
-        {
-            tempCoin = pack.CoinCount;
-            UpdateCoin();
-        }
-        else
-        {
-            tempDiamond = pack.DiamondCount;
-            UpdateDiamond();
-        }
+        tempCoin = pack.CoinCount;
+        UpdateCoin();
+        tempDiamond = pack.DiamondCount;
+        UpdateDiamond();
     }
 
     public override void OnHide()

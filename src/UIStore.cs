@@ -148,6 +148,9 @@ public class UIStore : UIBase
             grid.Reposition();
         }
         ArrowManager.StoreItemNum = rows.Count;
+        // 行数变了，列表拉回范围内，箭头跟着更新
+        flip.panel.GetComponent<UIScrollView>().RestrictWithinBounds(true);
+        flip.GetComponent<StoreArrowCtrl>().DragOnFinished();
     }
 
     private void BuyFail()
@@ -156,14 +159,18 @@ public class UIStore : UIBase
         buying = null;
         onSuccess = null;
         Restore();
+        MoneyType type = (MoneyType)item.CostType;
+        // 人民币支付失败：先显示消息，再通知
+        if (type == MoneyType.RMB)
+        {
+            InfoPopControl.instance.Pop(PurchaseFailTitle, PurchaseFailContent);
+        }
         if (dealSuccess != null)
         {
             dealSuccess(false, item.ID);
         }
-        MoneyType type = (MoneyType)item.CostType;
         if (type == MoneyType.RMB)
         {
-            InfoPopControl.instance.Pop(PurchaseFailTitle, PurchaseFailContent);
             return;
         }
         // 钱不够，弹出快捷兑换

@@ -11,9 +11,6 @@ public static class Pay
     // 移动基地版本
     public static bool IsYDJD = false;
 
-    // 推送是否开着
-    public static bool isPushOn;
-
     private static bool answerPaid;
 
     public static void TryPay(bool isGamePause, Action<bool, object[]> callback, string code, int[] options)
@@ -24,13 +21,11 @@ public static class Pay
 
     public static void SendPush()
     {
-        isPushOn = true;
         Debug.Log("push sent");
     }
 
     public static void CancelPush()
     {
-        isPushOn = false;
         Debug.Log("push cancelled");
     }
 

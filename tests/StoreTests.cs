@@ -41,9 +41,12 @@ public class StoreTests
     public void ExchangeListsSortedPacksAndDoublesOnlyTheFirst()
     {
         Play play = Run("{\"DiamondCount\":100}", "click UIMain/Login", "click UILogin/btn_vip", "screen",
-            "click UIExchange/Items/I3/Btn_buy", "click UIExchange/Items/I3/Btn_buy", "screen");
+            "click UIExchange/Items/I3/Btn_buy", "click UIExchange/Items/I3/Btn_buy", "click UIExchange/Items/I5/Btn_buy",
+            "click UIQuickPayment/Ok", "screen", "click UIBulletin/Close", "screen");
+        Assert.Contains("UIBulletin\n  Title \"购买失败\"", play.output);
         Assert.Matches("一堆金币\"\n +Count \"1万\"[^-]*一袋金币\"\n +Count \"5万\"[^-]*Count \"12万\"", play.output);
         Assert.Contains("UITop\n  Coin \"31000\"\n  Diamond \"60\"", play.LastScreen());
+        Assert.Contains("UIExchange\n  Coin \"31000\"\n  Diamond \"60\"", play.LastScreen());
         Assert.Contains("Hint \"兑换金币和钻石\"", play.LastScreen());
         Assert.DoesNotContain("HuoDongShuangBei", play.LastScreen());
     }
@@ -52,7 +55,7 @@ public class StoreTests
     public void TabShowsItsPageAlsoAfterReopening()
     {
         Play play = Run("{}", "click UIMain/Login", "click UILogin/btn_vip", "click UIExchange/TabDiamond", "screen",
-            "click UIExchange/Close", "click UIMain/Login", "click UILogin/btn_vip", "click UIExchange/TabCoin", "screen");
+            "click UIExchange/Close", "click UIMain/Login", "click UILogin/btn_vip", "click UIExchange/TabCoin", "click UIExchange/TabCoin", "screen");
         Assert.Contains("TabDiamond [IconZuanShi]\n  D\n    I0", play.output);
         Assert.Contains("TabDiamond [IconZuanShi]\n  Items\n    I3", play.LastScreen());
     }
@@ -60,10 +63,12 @@ public class StoreTests
     [Fact]
     public void ArrowsMoveTheStoreListAndHideAtTheEnds()
     {
-        Play play = Run("{}", "click UIMain/Store", "screen", "click UIStore/Goods/Right", "wait 1", "screen",
-            "click UIStore/Goods/Right", "wait 1", "click UIStore/Goods/Right", "wait 1", "screen", "drag UIStore/Goods/Panel 600 0", "screen");
+        Play play = Run("{\"CoinCount\":10000,\"DiamondCount\":200}", "click UIMain/Store", "screen", "click UIStore/Goods/Right", "wait 1", "screen",
+            "click UIStore/Goods/Right", "wait 1", "click UIStore/Goods/Right", "wait 1", "screen", "drag UIStore/Goods/Panel 600 0", "screen",
+            "click UIStore/Goods/Right", "wait 1", Goods + "3/Btn_buy", "click UIBagPopup/Close", Goods + "4/Btn_buy", Goods + "5/Btn_buy", "screen");
         string[] arrows = Array.ConvertAll(play.output.Split("--\n"), s => (s.Contains("Left") ? "L" : "") + (s.Contains("Right [") ? "R" : ""));
-        Assert.Equal("R LR L R ", string.Join(" ", arrows));
+        // 买走三个非消耗品后剩下的四行正好放下：不再有箭头
+        Assert.Equal("R LR L R  ", string.Join(" ", arrows));
     }
 
     [Fact]
