@@ -46,6 +46,6 @@ public class StoreAnalysis
 
     private static int CompareByCount(StoreItem one, StoreItem other)
     {
-        return one.Count >= other.Count ? 1 : -1;
+        return one.Count.CompareTo(other.Count);
     }
 }

@@ -120,6 +120,11 @@ public class UIActivityContainer : MonoBehaviour
             this.isRollEnable = false;
             this.scroll.enabled = false;
         }
+        else
+        {
+            this.isRollEnable = true;
+            this.scroll.enabled = true;
+        }
     }
 
 
@@ -208,6 +213,7 @@ public class UIActivityContainer : MonoBehaviour
                 if (isNoneCosum)
                 {
                     isDel = true;
+                    if (!sp.enabled) sp.onFinished();
                 }
                 else
                 {//清理购买者的购买
@@ -368,6 +374,7 @@ public class UIActivityContainer : MonoBehaviour
         data.pic = pic;
         datas.Add(data);
         wrapContent.SortBasedOnScrollMovement();
+        CheckRollEnable();
     }
 
     public bool IsExists(int imgID)

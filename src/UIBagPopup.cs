@@ -32,6 +32,7 @@ public class UIBagPopup : UIPopup
 
     public override void OnShow()
     {
+        base.OnShow();
         // 假设不是缓存
         if (!isCached)
         {

@@ -31,7 +31,7 @@ public class UIExchange : UIBase
         //exchange
         List<StoreItem> exchange = StoreSystem.analysis.exchanges;
         int count = exchange.Count;
-        count = items.Length;
+        count = System.Math.Min(count, items.Length);
         for (int i = 0; i < count; i++)
         {
             if (exchange[i].CosumType == 6)
@@ -133,7 +133,7 @@ public class UIExchange : UIBase
 
         find = exchange.FindIndex(one => one.CosumType == cusum && one.Count >= needed);
 
-        if (find < 0)
+        if (find < 0 || find >= items.Length)
         {
             if (type == MoneyType.Coin)
             {

@@ -79,6 +79,11 @@ public class UIGirl : UIBase
             switcher.OnLoad();
             switcher.switchTo += SwitchTo;
             switcher.checkUnlocked += CheckGirlUnlocked;
+            switcher.begin += delegate()
+            {
+                isSuccessSliped = false;
+                SlipEffect.instance.PingPong();
+            };
             propertyMsgs = new string[properties.Length];
             for (int i = 0; i < properties.Length; i++)
             {
@@ -99,11 +104,6 @@ public class UIGirl : UIBase
         Cached();
         UI3D.instance.Change(HallType.Warehouse);
         Bill.instance.success = BillSuccess;
-        switcher.begin += delegate()
-        {
-            isSuccessSliped = false;
-            SlipEffect.instance.PingPong();
-        };
         SlipEffect.instance.Begin(slipParts,Reflesh);
     }
 
@@ -178,7 +178,8 @@ public class UIGirl : UIBase
         }
         for (int i = 0; i < properties.Length; i++)
         {
-            properties[i].Load(curGirl.maxes[i], lv, propertyMsgs[i]);
+            int propertyLv = isowned && own.propertyLvs.Length > i ? own.propertyLvs[i] : lv;
+            properties[i].Load(curGirl.maxes[i], propertyLv, propertyMsgs[i]);
         }
         if (isowned)
         {

@@ -140,7 +140,7 @@ public class UILogin : UIBase
     {
         Vip next = VipSystem.instance.nextVip;
         float cost = Save.GetPackData().rmb;
-        string text = string.Format(WillBeVIPFormat, next.VipCost - cost, next.VipBonusTimes);
+        string text = string.Format(cost > 0 ? WillBeVIPFormat : NotPayYetFormat, next.VipCost - cost, next.VipBonusTimes);
         hintContent.text = text;
     }
 

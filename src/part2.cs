@@ -581,6 +581,7 @@ public class UISalePopup : UIPopup
     private string intro;
     private int carID = -1;
     private int CosumImgID = -1;
+    private string imgName = string.Empty;
 
     public override void OnLoad()
     {
@@ -602,10 +603,10 @@ public class UISalePopup : UIPopup
 
     public void CheckCarPack(SalePopupData data, out int car_id)
     {
-        string imgName = string.Empty;
         if (tempID != data.pack_car_id)
         {
             carID = -1;
+            imgName = string.Empty;
             tempID = data.pack_car_id;
             Dictionary<int, Prop> props = CsvTable<Prop>.GetTable();
             StoreItem item = CsvTable<StoreItem>.GetRow(data.pack_car_id);
@@ -928,7 +929,7 @@ public class CarTrialControl
 
     private static int CompareTriggerTimes(TrialCar one, TrialCar other)
     {
-        return one.TriggerTimes >= other.TriggerTimes ? 1 : -1;
+        return one.TriggerTimes.CompareTo(other.TriggerTimes);
     }
 }
 

@@ -27,6 +27,19 @@ public class GirlTests
     }
 
     [Fact]
+    public void PropertyLevelsOfAPartialUpgradeSurviveASwitch()
+    {
+        Play play = Play.ToMain("PackData.json", "{\"CoinCount\":5000,\"DiamondCount\":100}");
+        play.Run("wait 3", "click UIStart/Btn_Start", "wait 1", "click UILogin/Btn_Get", "click UISinglePopup/Close",
+            "click UIBulletin/Close", "click UIMain/Girl", "wait 1", "click UIGirl/Switch/Right", "wait 1", "click UIGirl/Recruit",
+            "click UIGirl/Upgrade", "wait 1", "click UIGirl/Switch/Right", "wait 1", "click UIGirl/Switch/Left", "wait 1", "screen",
+            "click UIGirl/Upgrade");
+        // 小美升到 2 级时氮气不变
+        Assert.Contains("P1\n    Boost \"氮气+1秒 冷却-1秒\"\n    Start\n      TechPoint(Clone) [JiNengDian]\n      TechPoint(Clone) [JiNengDianLiang]\n  P2", play.LastScreen());
+        Assert.Contains("\"lv\":3,\"propertyLvs\":[3,2,3]", play.SaveFile("GirlSave"));
+    }
+
+    [Fact]
     public void LevelTableDecodesIntoLevelsAndTechPointMaxes()
     {
         GirlDecode xue = GirlDataLoader.instance.decodeGirls[1];

@@ -92,4 +92,19 @@ public class ResultTests
         trial.ClearFailLevel();
         Assert.False(trial.OnFail(2));
     }
+
+    [Fact]
+    public void SalePopupShownAgainForTheSamePackKeepsItsCar()
+    {
+        World.Start();
+        SalePopupData data = new SalePopupData();
+        data.pack_car_id = 4;
+        UISalePopup popup = UIManager.GetUI<UISalePopup>();
+        ResultControl.instance.ShowSalePopup(data);
+        string first = popup.car.spriteName;
+        WindowPop.instance.PopOut();
+        ResultControl.instance.ShowSalePopup(data);
+        Assert.NotEqual(string.Empty, first);
+        Assert.Equal(first, popup.car.spriteName);
+    }
 }

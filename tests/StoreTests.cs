@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Xunit;
 
 public class StoreTests
@@ -22,6 +23,7 @@ public class StoreTests
         Assert.Contains("Count \"1万\"\n  Name \"金币\"", play.output);
         Assert.Contains("Content \"支付没有完成，请稍后再试。\"", play.LastScreen());
         Assert.Contains("\"CoinCount\":2000", play.SaveFile("PackData"));
+        Assert.Contains("stat page UIBagPopup", play.log);
         play.Run("wait 3", "click UIStart/Btn_Start", "click UIMain/Store", "screen");
         Assert.Contains("Item2", play.LastScreen());
         Assert.DoesNotContain("Item3", play.LastScreen());
@@ -85,5 +87,29 @@ public class StoreTests
         Assert.Contains("\"props\":{\"3\":3,\"4\":2}", play.SaveFile("PackData"));
         Assert.Contains("\"owns\":[1,3]", play.SaveFile("CarSave"));
         Assert.Contains("\"owns\":[{\"id\":3,", play.SaveFile("GirlSave"));
+    }
+
+    [Fact]
+    public void ExchangeKeepsToItsSlotsWhenTheListIsShorterOrLonger()
+    {
+        List<StoreItem> exchanges = StoreSystem.analysis.exchanges;
+        List<StoreItem> shipped = new List<StoreItem>(exchanges);
+        try
+        {
+            exchanges.Add(new StoreItem { CosumType = 6, Count = 500000 });
+            World.Start();
+            UIExchange ui = UIManager.GetUI<UIExchange>();
+            Assert.Same(ui.items[5], ui.FindRightPay(MoneyType.Coin, 200000));
+            exchanges.RemoveRange(5, 2);
+            World.Start();
+            ui = UIManager.GetUI<UIExchange>();
+            WindowPop.instance.PopIn(ui.gameObject);
+            Assert.Equal("5万", ui.items[4].count.text);
+        }
+        finally
+        {
+            exchanges.Clear();
+            exchanges.AddRange(shipped);
+        }
     }
 }
