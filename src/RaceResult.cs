@@ -267,7 +267,7 @@ public class UIOpenChest : MonoBehaviour
         int imgId = prop.ImgID;
         string imgName = CsvTable<Img>.GetRow(imgId).Name;
         unused[seq].bonus.Set(imgName, propInfo.PropCount);
-        bool isCoin = prop.Type == 6;
+        bool isCoin = prop.Type == (int)PropType.Coin;
         if (isCoin)
         {
             gainCoins(propInfo.PropCount);
@@ -610,13 +610,13 @@ public class UISalePopup : UIPopup
             tempID = data.pack_car_id;
             Dictionary<int, Prop> props = CsvTable<Prop>.GetTable();
             StoreItem item = CsvTable<StoreItem>.GetRow(data.pack_car_id);
-            if (item.CosumType == 4)
+            if (item.CosumType == (int)PropType.Pack)
             {
                 List<PropInfo> pack = PropManager.GetPack(item.ContentID);
                 for (int i = 0; i < pack.Count; i++)
                 {
                     Prop prop = props[pack[i].PropId];
-                    if (prop.Type == 3)
+                    if (prop.Type == (int)PropType.Car)
                     {
                         carID = int.Parse(prop.Value);
                         imgName = CsvTable<Img>.GetRow(prop.ImgID).Name;
@@ -624,7 +624,7 @@ public class UISalePopup : UIPopup
                     }
                 }
             }
-            else if (item.CosumType == 3)
+            else if (item.CosumType == (int)PropType.Car)
             {
                 int contentId = item.ContentID;
                 Prop prop = props[contentId];

@@ -34,11 +34,11 @@ public class UIExchange : UIBase
         count = System.Math.Min(count, items.Length);
         for (int i = 0; i < count; i++)
         {
-            if (exchange[i].CosumType == 6)
+            if (exchange[i].CosumType == (int)PropType.Coin)
             {
                 topCoin = i;
             }
-            else if (exchange[i].CosumType == 7)
+            else if (exchange[i].CosumType == (int)PropType.Diamond)
             {
                 topDiamond = i;
             }
