@@ -30,7 +30,7 @@ public class BagContent : MonoBehaviour
         string title = string.Empty;
 
         // 看来具体的物品有道具、车还有女孩三种，后端表格设置
-        switch ((PropType)prop)
+        switch (prop)
         {
             case PropType.Common:
             case PropType.Girl:

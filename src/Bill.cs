@@ -66,8 +66,6 @@ public class Bill
     {
         if (pSucceed)
         {
-            int argsCount = pArgs.Length;
-
             int[] props = (int[])pArgs[1];
 
 

@@ -285,8 +285,7 @@ public class UIOpenChest : MonoBehaviour
 
     public void Own(List<RewardProp> chests)
     {
-        total = chests.Count;
-        total = Mathf.Min(owns.Length, total);
+        total = Mathf.Min(owns.Length, chests.Count);
         for (int i = 0; i < total; i++)
         {
             owns[i] = chests[i];

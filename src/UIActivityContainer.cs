@@ -144,7 +144,7 @@ public class UIActivityContainer : MonoBehaviour
             };
 
             this.scroll = panel.GetComponent<UIScrollView>();
-            this.scroll.onDragFinished += new UIScrollView.OnDragFinished(OnDragFinished);
+            this.scroll.onDragFinished += OnDragFinished;
 
             this.sp = panel.GetComponent<SpringPanel>();
             sp.onFinished += delegate()

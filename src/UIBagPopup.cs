@@ -64,8 +64,6 @@ public class UIBagPopup : UIPopup
                 // 显示在包嘛
                 Set(packs);
             }
-            // 开始赋值为空
-            packs = null;
             // 还原ID
             packID = -1;
         }
@@ -163,20 +161,17 @@ public class UIBagPopup : UIPopup
                         Save.GetPackData().PickProp(propID, propCount);
                         break;
                     case PropType.Diamond:
-                        MoneyType dType = MoneyType.Diamond;
                         // 钻石道具
                         int diamond = props[i].PropCount;
                         // 保存钻石
-                        Save.GetPackData().Earn(dType, diamond);
+                        Save.GetPackData().Earn(MoneyType.Diamond, diamond);
                         break;
 
                     case PropType.Coin:
-                        // 金钱类型
-                        MoneyType cType = MoneyType.Coin;
                         // 获得金币道具
                         int coin = props[i].PropCount;
                         // 保存住
-                        Save.GetPackData().Earn(cType, coin);
+                        Save.GetPackData().Earn(MoneyType.Coin, coin);
                         break;
                     default:
                         break;

@@ -46,7 +46,6 @@ public class UIGirl : UIBase
     public override void OnLoad()
     {
         base.OnLoad();
-        Dictionary<int, Girl> m = CsvTable<Girl>.GetTable();
         loader = GirlDataLoader.instance;
         formats = CsvTable<GirlPropertyFormat>.GetTable();
         girlSave = Save.GetGirlData();
@@ -231,7 +230,6 @@ public class UIGirl : UIBase
 
     public void Upgrade()
     {
-        Girl data = curGirl.data;
         int billID = 0;
         if (cost.type == MoneyType.RMB)
         {
@@ -306,8 +304,7 @@ public class UIGirl : UIBase
     {
         int girlID = curGirl.data.ID;
         girlSave.Own(girlID);
-        int id = girlID;
-        Statistics s = CsvTable<Statistics>.GetRow(id);
+        Statistics s = CsvTable<Statistics>.GetRow(girlID);
         if (s != null)
         {
             UIseLoader.SendTongJi(s.EventKey);

@@ -46,7 +46,7 @@ class UIMain : UIBase
         UI3D.instance.Preload(HallType.Warehouse);
 
         //预加载settings
-        UISettings settings = UIManager.GetUI<UISettings>();
+        UIManager.GetUI<UISettings>();
     }
 
     private CarSave carSave;
@@ -119,8 +119,7 @@ class UIMain : UIBase
     {
         if (isCarLocked)
         {
-            string value;
-            value = UnlockSearch.instance.car.GetInfo(this.car);
+            string value = UnlockSearch.instance.car.GetInfo(this.car);
             UINotify.Show(value);
             return;
         }
@@ -146,7 +145,7 @@ class UIMain : UIBase
             //添加商店
             this.activities.OnLoad();
 
-            UIEventListener.Get(this.statusHint.gameObject).onClick += new UIEventListener.VoidDelegate(OnClickCarStatus);
+            UIEventListener.Get(this.statusHint.gameObject).onClick += OnClickCarStatus;
         }
         layout.Set(switcher);
 

@@ -92,7 +92,7 @@ public class UIQuickPayment : UIPopup
     public void Set(MoneyType costType, string imgName, string count, int id)
     {
         icon.spriteName = imgName;
-        this.count.text = count.ToString();
+        this.count.text = count;
         this.itemNameLabel.text = costType == MoneyType.Coin ? "金币" : "钻石";
         this.id = id;
     }
