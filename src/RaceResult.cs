@@ -575,7 +575,7 @@ public class UISalePopup : UIPopup
     public CarSaleThings things;
     public UISprite car;
 
-    private int tempID;
+    private int storeID;
     private string title;
     private string intro;
     private int carID = -1;
@@ -592,7 +592,7 @@ public class UISalePopup : UIPopup
     private void Buy()
     {
         Close();
-        UIManager.GetUI<UIStore>().Item_buy(tempID);
+        UIManager.GetUI<UIStore>().Item_buy(storeID);
     }
 
     private void Close()
@@ -602,11 +602,11 @@ public class UISalePopup : UIPopup
 
     public void CheckCarPack(SalePopupData data, out int car_id)
     {
-        if (tempID != data.pack_car_id)
+        if (storeID != data.pack_car_id)
         {
             carID = -1;
             imgName = string.Empty;
-            tempID = data.pack_car_id;
+            storeID = data.pack_car_id;
             Dictionary<int, Prop> props = CsvTable<Prop>.GetTable();
             StoreItem item = CsvTable<StoreItem>.GetRow(data.pack_car_id);
             if (item.CosumType == (int)PropType.Pack)

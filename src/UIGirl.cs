@@ -26,7 +26,7 @@ public class UIGirl : UIBase
     public UIButton btnRecruit, btnUpgrade, btnSelect;
     private UILabel selectLabel;
     private Transform selectTrans;
-    private GameObject tempUpgrade, tempSelect, tempRecruit;
+    private GameObject upgradeObj, selectObj, recruitObj;
 
     private Vector3 centerPos, selectOrigin;
     private Dictionary<int, GirlPropertyFormat> formats;
@@ -56,11 +56,11 @@ public class UIGirl : UIBase
         EventDelegate.Add(btnUpgrade.onClick, Upgrade);
         EventDelegate.Add(btnSelect.onClick, Selected);
         EventDelegate.Add(btnRecruit.onClick, Recruit);
-        tempUpgrade = btnUpgrade.gameObject;
-        tempSelect = btnSelect.gameObject;
-        selectTrans = tempSelect.transform;
+        upgradeObj = btnUpgrade.gameObject;
+        selectObj = btnSelect.gameObject;
+        selectTrans = selectObj.transform;
         selectLabel = selectTrans.FindChild("Label").GetComponent<UILabel>();
-        tempRecruit = btnRecruit.gameObject;
+        recruitObj = btnRecruit.gameObject;
 
         selectOrigin = selectTrans.localPosition;
         centerPos = selectOrigin; centerPos.x = 0f;
@@ -367,9 +367,9 @@ public class UIGirl : UIBase
     {
         info.gameObject.SetActive(false);
         selectTrans.localPosition = centerPos;
-        tempSelect.SetActive(true);
-        tempUpgrade.SetActive(false);
-        tempRecruit.SetActive(false);
+        selectObj.SetActive(true);
+        upgradeObj.SetActive(false);
+        recruitObj.SetActive(false);
         cost.gameObject.SetActive(false);
     }
 
@@ -377,18 +377,18 @@ public class UIGirl : UIBase
     {
         info.text = msg;
         info.gameObject.SetActive(true);
-        tempSelect.SetActive(false);
-        tempUpgrade.SetActive(false);
-        tempRecruit.SetActive(false);
+        selectObj.SetActive(false);
+        upgradeObj.SetActive(false);
+        recruitObj.SetActive(false);
     }
 
     void Owned(bool value)
     {
         info.gameObject.SetActive(false);
         selectTrans.localPosition = selectOrigin;
-        tempRecruit.SetActive(!value);
-        tempUpgrade.SetActive(value);
-        tempSelect.SetActive(value);
+        recruitObj.SetActive(!value);
+        upgradeObj.SetActive(value);
+        selectObj.SetActive(value);
         cost.gameObject.SetActive(true);
     }
 
