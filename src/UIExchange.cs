@@ -30,8 +30,7 @@ public class UIExchange : UIBase
         base.OnLoad();
         //exchange
         List<StoreItem> exchange = StoreSystem.analysis.exchanges;
-        int count = exchange.Count;
-        count = System.Math.Min(count, items.Length);
+        int count = System.Math.Min(exchange.Count, items.Length);
         for (int i = 0; i < count; i++)
         {
             if (exchange[i].CosumType == (int)PropType.Coin)

@@ -96,7 +96,7 @@ public class StoreTests
         List<StoreItem> shipped = new List<StoreItem>(exchanges);
         try
         {
-            exchanges.Add(new StoreItem { CosumType = 6, Count = 500000 });
+            exchanges.Add(new StoreItem { CosumType = (int)PropType.Coin, Count = 500000 });
             World.Start();
             UIExchange ui = UIManager.GetUI<UIExchange>();
             Assert.Same(ui.items[5], ui.FindRightPay(MoneyType.Coin, 200000));
